@@ -9,7 +9,7 @@ namespace Activation
 {
     class FfmpegProbe
     {
-        static string errorOutput = "";
+        internal static string errorOutput = "";
         static string lastErrorLine = "";
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace Activation
                     appendLine = false;
 
                     int colon = line.IndexOf(":");
-                    decimal value = decimal.Parse(line.Substring(colon + 1), new CultureInfo("en-US"));
+                    text += ComboItems.Translate("Duration:") + line.Substring(colon + 1) + @"<br>";
 
 
                 }
@@ -371,13 +371,11 @@ namespace Activation
             Process process = new Process();
             if (SimpleVideoCompress.Properties.Settings.Default.FFMPEG64Bit == 1)
             {
-                // The path is relative to WorkingDirectory, which is set to the application folder
-                // below.
-                process.StartInfo.FileName = @"ffmpeg\bin\ffmpeg_64bit.exe";
+                process.StartInfo.FileName = Path.Combine(Application.StartupPath, "ffmpeg", "bin", "ffmpeg_64bit.exe");
             }
             else
             {
-                process.StartInfo.FileName = @"ffmpeg\bin\ffmpeg.exe";
+                process.StartInfo.FileName = Path.Combine(Application.StartupPath, "ffmpeg", "bin", "ffmpeg.exe");
             }
             process.StartInfo.WorkingDirectory = Application.StartupPath;
             process.StartInfo.CreateNoWindow = true;

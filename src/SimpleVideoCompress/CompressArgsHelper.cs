@@ -26,7 +26,7 @@ namespace SimpleVideoCompress
             }
 
             if (video_size.IndexOf("%") < 0) {
-                ret_size = video_size.Replace("x", "").Replace("X", "").Replace("*", "");
+                ret_size = video_size.Replace("x", ":").Replace("X", ":").Replace("*", ":");
             }
             else {
                 // there are x% style so convert % to actual size specifier
@@ -43,7 +43,7 @@ namespace SimpleVideoCompress
                     // The factor is kept to at most two decimals. For example, "50%" gives 0.5,
                     // and "12.5%" gives 0.125, which is written as "0.13".
                     ret_size = factor.ToString("0.##", new System.Globalization.CultureInfo("en-US"));            
-                    ret_size = ret_size = "iw*" + ret_size + ":ih*";
+                    ret_size = "iw*" + ret_size + ":ih*" + ret_size;
                 }
                 catch { ret_size = ""; }
             }
@@ -72,7 +72,7 @@ namespace SimpleVideoCompress
                 video_size_args += " -vf scale=" + vs + " ";
             }
 
-            ca.Args = video_size_args + " " + outputparams + format_string + " \"\"";
+            ca.Args = video_size_args + " " + outputparams + format_string;
             
             if (Properties.Settings.Default.MuteAudio) ca.Args += " -an";
 

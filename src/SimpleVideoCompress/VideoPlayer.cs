@@ -256,7 +256,7 @@ namespace SimpleVideoCompress
 							
 			DataRow dr = drv.Row;
 			
-			FFMPEGInfo dsinfo=(FFMPEGInfo) dr["myffmpeginfo"];
+			FFMPEGInfo dsinfo=(FFMPEGInfo) dr["FFMPEGInfo"];
 			
 				TimeSpan timesp=new TimeSpan(0,0,msposition.Value );
 				
@@ -355,7 +355,7 @@ namespace SimpleVideoCompress
 						
 			DataRow dr = drv.Row;
 			
-			FFMPEGInfo dsinfo=(FFMPEGInfo) dr["myffmpeginfo"];
+			FFMPEGInfo dsinfo=(FFMPEGInfo) dr["FFMPEGInfo"];
 			
 			string fpath=dsinfo.Filepath;
 			

@@ -322,7 +322,7 @@ namespace SimpleVideoCompress
             StartupTasks.Run();
 
             // videoPlayer must exist before PlayOutputVideo can run.
-            videoPlayer = new VideoPlayer(buttonPlayPause, barVid, actionButton, labVideoTitle, btnVideoEditor, lblDuration, btnStop, btnFastBackward, btnFastForward);
+            videoPlayer = new VideoPlayer(btnFastBackward, btnFastForward, buttonPlayPause, btnStop, btnMute, volumeSlider, barVid, lblDuration, videoPictureBox);
 
             // Dropping is enabled only once the player and the combo boxes have been set up.
             this.AllowDrop = true;

@@ -79,8 +79,9 @@ namespace SimpleVideoCompress
             int index = -1;
             for (int i = 0; i < whenFinishedToolStripMenuItem.DropDownItems.Count; i++)
             {
-                ToolStripMenuItem item = (ToolStripMenuItem)whenFinishedToolStripMenuItem.DropDownItems[i];
-                if (item.Checked)
+                // Separators are counted but never checked, so the index restores the same entry.
+                ToolStripMenuItem item = whenFinishedToolStripMenuItem.DropDownItems[i] as ToolStripMenuItem;
+                if (item != null && item.Checked)
                 {
                     index = i;
                     break;

@@ -181,7 +181,7 @@ namespace SimpleVideoCompress
                         if (File.Exists(cai.OutputFile) && Settings.Default.CopyEXIF == true)
                         {
                             Process proc = new Process();
-                            proc.StartInfo.FileName = "\"" + Path.Combine(Application.StartupPath, "exiftool.exe") + "\"";
+                            proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "exiftool.exe");
                             // -overwrite_original makes ExifTool write in place. The _original
                             // check below removes any backup copy that is left anyway.
                             proc.StartInfo.Arguments = "-overwrite_original -tagsfromfile \"" + cai.InputFile + "\" \"" + cai.OutputFile + "\"";
@@ -347,9 +347,9 @@ namespace SimpleVideoCompress
             //check if valid FPS
             if (outputSizeComboBox.Text.Trim() != string.Empty)
             {
-                // Strips the "%", "FPS" and "(not recommended)" decorations so only a whole number
-                // is left to validate.
-                string temp = outputSizeComboBox.Text.Replace("%", "").Replace("(not recommended)", "").Replace("FPS", "").Replace(" ","");
+                // Strips the "%", "FPS" and "(not recommended)" decorations and the "x" of a "WxH"
+                // size so only a whole number is left to validate.
+                string temp = outputSizeComboBox.Text.Replace("%", "").Replace("(not recommended)", "").Replace("FPS", "").Replace(" ","").Replace("x", "").Replace("X", "").Replace("*", "");
                 try
                 {
                     int i = int.Parse(temp);
@@ -380,7 +380,7 @@ namespace SimpleVideoCompress
             //check if at least one valid video is present
             for (int i = 0; i < FileTable.Rows.Count; i++)
             {
-                FFMPEGInfo ffi = (FFMPEGInfo)(FileTable.Rows[i]["BindingTag"]);
+                FFMPEGInfo ffi = (FFMPEGInfo)(FileTable.Rows[i]["FFMPEGInfo"]);
 
                 // Rows whose file no longer exists are skipped, and they are not counted in the
                 // totals.
@@ -462,8 +462,9 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
             else if (ConversionPaused)
             {
                 ConversionStarted = true;
-                // Leaves both flags true, so the next call pauses again through the first branch.
-                ConversionPaused = true;    // resumed mode it is
+                // Only ConversionStarted stays set, so the next call pauses again through the first
+                // branch and a finished batch leaves both flags false.
+                ConversionPaused = false;    // resumed mode it is
                 conversionTimer.Enabled = true;
 
                 ProcessSuspender.ResumeProcess(psFFMpeg.Id);
@@ -528,8 +529,9 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                         frmprog.progressBar1.Maximum = cai.DurationMsecs;
                         frmprog.progressBar1.Value = 0;
 
-                        // An output of "-" is recorded as failed through the finally block.
-                        if (cai.OutputFile == "-")
+                        // An output of "None" (a file not to write) is recorded as failed through the
+                        // finally block.
+                        if (cai.OutputFile == "None")
                         {
                             errstr += "Invalid output file";
                             frmprog.pbarTotal.Value = previousmsec + lstj[i].DurationMsecs;
@@ -586,7 +588,7 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                         if (File.Exists(cai.OutputFile) && Settings.Default.CopyEXIF == true)
                         {
                             Process proc = new Process();
-                            proc.StartInfo.FileName = "\"" + Path.Combine(Application.StartupPath, "exiftool.exe") + "\"";
+                            proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "exiftool.exe");
                             proc.StartInfo.Arguments = "-overwrite_original -tagsfromfile \"" + cai.InputFile + "\" \"" + cai.OutputFile + "\"";
                             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                             proc.StartInfo.UseShellExecute = true;
@@ -745,18 +747,19 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
         }
 
 		/// <summary>
-		/// The index maps to the order of the When-Finished menu items. The last item is never
-		/// checked, and -1 means no action.
+		/// The index is the position of the checked entry in the When-Finished list LoadMainForm
+		/// builds, separators counted: 0 Do nothing, 2 Shutdown, 4 Sleep, 6 Hibernate, 7 Play audio
+		/// file, 8 Exit Application. -1 (nothing checked) means no action.
 		/// </summary>
 		private void ApplyWhenFinished()
 		{
 
 			//find which radio button is selected
 			int chosenindex=-1;
-			for (int i=0; i<whenFinishedToolStripMenuItem.DropDownItems.Count-1; i++)
+			for (int i=0; i<whenFinishedToolStripMenuItem.DropDownItems.Count; i++)
 			{
-				ToolStripMenuItem tsmi = (ToolStripMenuItem)whenFinishedToolStripMenuItem.DropDownItems[i];
-				if (tsmi.Checked == true)
+				ToolStripMenuItem tsmi = whenFinishedToolStripMenuItem.DropDownItems[i] as ToolStripMenuItem;
+				if (tsmi != null && tsmi.Checked == true)
 				{
 					chosenindex = i;
 					break;
@@ -764,21 +767,22 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
 			}
 
 			//Do an action
-			if (chosenindex == 0)
+			if (chosenindex == 2)
 			{
 				//Shutdown
 				ShutdownHelper.Shutdown();
 			}
-			else if (chosenindex == 1)
+			else if (chosenindex == 4)
 			{
 				//Sleep
 				ShutdownHelper.Sleep();				
 			}
-			else if (chosenindex == 2)
+			else if (chosenindex == 6)
 			{
 				//Hibernate
 				ShutdownHelper.Hibernate();				
 			}
+			// Logoff, Lock and Restart have no entry in the list, so these three are not reached.
 			else if (chosenindex == 3)
 			{
 				//Logoff
@@ -794,27 +798,15 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
 				//Restart
 				ShutdownHelper.Restart();
 			}
-			else if (chosenindex == 6)
+			else if (chosenindex == 8)
 			{
 				//Exit App
 				System.Windows.Forms.Application.Exit();
 			}
 			else if (chosenindex == 7)
 			{
-				//Open file in Explorer
-				if (System.IO.File.Exists(FirstOutputFile))
-				{
-					// /select opens Explorer with the first output file highlighted.
-					// FirstOutputFile holds the last output path that was set.
-					string arguments = string.Format("/e,/select,\"{0}\"", FirstOutputFile);
-
-
-					ProcessStartInfo info = new ProcessStartInfo();
-					info.FileName = "explorer";
-					info.UseShellExecute = true;
-					info.Arguments = arguments;
-					Process p = System.Diagnostics.Process.Start(info);
-				}
+				//Play the sound shipped beside the program
+				new System.Media.SoundPlayer(Path.Combine(Application.StartupPath, "finished.wav")).Play();
 			}
 		}
 

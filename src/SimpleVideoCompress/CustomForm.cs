@@ -1,0 +1,74 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace SimpleVideoCompress
+{
+    /// <summary>
+    /// Base of every window of the program: one font, icon and brand look for all of them.
+    /// </summary>
+    public class CustomForm : Form
+    {
+        public CustomForm()
+        {
+            Font = new Font("Microsoft Sans Serif", 8.25F);
+            Icon = SystemIcons.Application;
+        }
+
+        /// <summary>
+        /// Puts OK (and Cancel) at the bottom right of a dialog, as its accept and cancel buttons.
+        /// </summary>
+        protected void AddDialogButtons(bool withCancel)
+        {
+            Button ok = new Button();
+            ok.Text = Activation.ComboItems.Translate("OK");
+            ok.DialogResult = DialogResult.OK;
+            ok.Size = new Size(80, 26);
+            ok.Location = new Point(ClientSize.Width - (withCancel ? 180 : 90), ClientSize.Height - 36);
+            ok.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            Controls.Add(ok);
+            AcceptButton = ok;
+            CancelButton = ok;
+            if (withCancel)
+            {
+                Button cancel = new Button();
+                cancel.Text = Activation.ComboItems.Translate("Cancel");
+                cancel.DialogResult = DialogResult.Cancel;
+                cancel.Size = new Size(80, 26);
+                cancel.Location = new Point(ClientSize.Width - 90, ClientSize.Height - 36);
+                cancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+                Controls.Add(cancel);
+                CancelButton = cancel;
+            }
+        }
+
+        /// <summary>
+        /// A "File:" row at the top of a dialog: a path box and a Browse button that fills it from
+        /// an open-file dialog with the given filter.
+        /// </summary>
+        protected TextBox AddFileChooser(string filter)
+        {
+            Label label = new Label();
+            label.Text = Activation.ComboItems.Translate("File:");
+            label.Location = new Point(10, 14);
+            label.AutoSize = true;
+            TextBox path = new TextBox();
+            path.Location = new Point(60, 10);
+            path.Size = new Size(ClientSize.Width - 160, 20);
+            path.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            Button browse = new Button();
+            browse.Text = Activation.ComboItems.Translate("Browse...");
+            browse.Location = new Point(ClientSize.Width - 90, 8);
+            browse.Size = new Size(80, 24);
+            browse.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            browse.Click += delegate
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = filter;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    path.Text = dialog.FileName;
+            };
+            Controls.AddRange(new Control[] { label, path, browse });
+            return path;
+        }
+    }
+}
