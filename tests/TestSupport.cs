@@ -90,12 +90,13 @@ static class TestSupport
     }
 
     /// <summary>
-    /// Calls a private event handler of a form as its control would.
+    /// Calls a private event handler of a form as its control would (or a private method that
+    /// takes nothing).
     /// </summary>
     public static void Click(object target, string handler, EventArgs e = null)
     {
         MethodInfo method = target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-        method.Invoke(target, new object[] { null, e ?? EventArgs.Empty });
+        method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { null, e ?? EventArgs.Empty });
     }
 
     public static T Field<T>(object target, string name)
