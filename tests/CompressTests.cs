@@ -35,6 +35,7 @@ public class CompressTests
         Assert.True(new FileInfo(first).Length < new FileInfo(TestSupport.Clip("a.mp4")).Length);
         Assert.Contains("160x120", TestSupport.Run("ffmpeg", "-nostdin -i \"" + first + "\""));
         Assert.True(form.Enabled);
+        Assert.Contains("Compressed: 1 / 1", TestSupport.Console(MenuCommands.ShowStatistics));
 
         Compress(form, "50%");
         Assert.Contains("160x120", TestSupport.Run("ffmpeg", "-nostdin -i \"" + Path.Combine(outDir, "a_1.mp4") + "\""));

@@ -94,7 +94,7 @@ public class ListTests
     }
 
     [Fact]
-    public void ExportWritesTheListAndSaysSoWhenItIsEmpty()
+    public void ExportAndQueueShowTheListAndExportSaysSoWhenItIsEmpty()
     {
         frmMain form = TestSupport.MainWindow();
         Assert.Contains("There are no files in the list", TestSupport.Console(() => TestSupport.Click(form, "OnExportListClick")));
@@ -106,6 +106,7 @@ public class ListTests
         TestSupport.Click(form, "OnExportListClick");
 
         Assert.Equal(new[] { TestSupport.Clip("a.mp4"), TestSupport.Clip("b.mp4") }, File.ReadAllLines(list));
+        Assert.Contains("Videos in the list: 2", TestSupport.Console(MenuCommands.ShowQueue));
         form.Close();
     }
 

@@ -15,6 +15,11 @@ static class TestSupport
 {
     public static readonly string Folder = Path.Combine(Path.GetTempPath(), "svc-tests-" + Process.GetCurrentProcess().Id);
 
+    static TestSupport()
+    {
+        Activation.AppUtilities.ConsoleMode = true;
+    }
+
     /// <summary>
     /// A clip of the given length and size in a folder of its own (made once), with sound, at a
     /// high bitrate so that compressing it makes it smaller.
