@@ -43,6 +43,32 @@ public class CompressTests
     }
 
     [Fact]
+    public void CodecMuteDatesAndExifSettingsTakeEffectOnTheOutput()
+    {
+        string outDir = TestSupport.NewFolder("options");
+        frmMain form = MainWindowWritingTo(outDir);
+        string source = Path.Combine(TestSupport.NewFolder("tagged"), "a.mp4");
+        File.Copy(TestSupport.Clip("a.mp4"), source);
+        TestSupport.Run("exiftool", "-overwrite_original -XMP-dc:Creator=Tester \"" + source + "\"");
+        File.SetLastWriteTime(source, new DateTime(2001, 2, 3, 4, 5, 6));
+        form.AddFile(source);
+        TestSupport.Field<RadioButton>(form, "secondaryCodecRadioButton").Checked = true;
+        TestSupport.Field<CheckBox>(form, "muteCheckBox").Checked = true;
+        TestSupport.Field<ToolStripMenuItem>(form, "copyExifMenuItem").PerformClick();
+        TestSupport.Click(form, "OnPreserveModificationDateClick");
+
+        Assert.Contains("SUCCESS!! >>", Compress(form, ""));
+        string output = Path.Combine(outDir, "a.mp4");
+        string probe = TestSupport.Run("ffmpeg", "-nostdin -i \"" + output + "\"");
+        Assert.Contains("Video: hevc", probe);
+        Assert.DoesNotContain("Audio:", probe);
+        Assert.Equal(new DateTime(2001, 2, 3, 4, 5, 6), File.GetLastWriteTime(output));
+        Assert.Contains("Tester", TestSupport.Run("exiftool", "-XMP-dc:Creator \"" + output + "\""));
+        Assert.False(File.Exists(output + "_original"));
+        form.Close();
+    }
+
+    [Fact]
     public void JunkSizeIsRefusedWithItsMessage()
     {
         frmMain form = TestSupport.MainWindow();
