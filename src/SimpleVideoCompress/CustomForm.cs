@@ -42,6 +42,24 @@ namespace SimpleVideoCompress
         }
 
         /// <summary>
+        /// A text box over the dialog's area above its buttons, growing with the window.
+        /// </summary>
+        protected TextBox AddTextArea(string text, bool readOnly)
+        {
+            TextBox area = new TextBox();
+            area.Multiline = true;
+            area.ReadOnly = readOnly;
+            area.ScrollBars = ScrollBars.Both;
+            area.WordWrap = false;
+            area.Text = text;
+            area.Location = new Point(10, 10);
+            area.Size = new Size(ClientSize.Width - 20, ClientSize.Height - 60);
+            area.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            Controls.Add(area);
+            return area;
+        }
+
+        /// <summary>
         /// A "File:" row at the top of a dialog: a path box and a Browse button that fills it from
         /// an open-file dialog with the given filter.
         /// </summary>

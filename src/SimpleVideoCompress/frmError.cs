@@ -16,15 +16,9 @@ namespace SimpleVideoCompress
             Text = title;
             ClientSize = new Size(480, 240);
             StartPosition = FormStartPosition.CenterParent;
-            txtError = new TextBox();
-            txtError.Multiline = true;
-            txtError.ReadOnly = true;
+            txtError = AddTextArea(text.Replace("\r\n", "\n").Replace("\n", "\r\n"), true);
             txtError.ScrollBars = ScrollBars.Vertical;
-            txtError.Text = text.Replace("\r\n", "\n").Replace("\n", "\r\n");
-            txtError.Location = new Point(10, 10);
-            txtError.Size = new Size(460, 180);
-            txtError.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(txtError);
+            txtError.WordWrap = true;
             AddDialogButtons(false);
         }
     }

@@ -18,16 +18,7 @@ namespace SimpleVideoCompress
             Text = ComboItems.Translate("List of videos");
             ClientSize = new Size(560, 380);
             StartPosition = FormStartPosition.CenterParent;
-            txtFiles = new TextBox();
-            txtFiles.Multiline = true;
-            txtFiles.ReadOnly = readOnly;
-            txtFiles.ScrollBars = ScrollBars.Both;
-            txtFiles.WordWrap = false;
-            txtFiles.Text = files;
-            txtFiles.Location = new Point(10, 10);
-            txtFiles.Size = new Size(540, 320);
-            txtFiles.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(txtFiles);
+            txtFiles = AddTextArea(files, readOnly);
             AddDialogButtons(true);
             AcceptButton = null;
         }

@@ -50,21 +50,9 @@ namespace SimpleVideoCompress
             pbarTotal.Size = new Size(400, 20);
             pbarTotal.lblText = ComboItems.Translate("Total");
             pbarTotal.Visible = showTotal;
-            btnPause = new Button();
-            btnPause.Text = "Pause".ToLang();
-            btnPause.Image = Icons.media_pause;
-            btnPause.TextImageRelation = TextImageRelation.ImageBeforeText;
-            btnPause.Location = new Point(220, 126);
-            btnPause.Size = new Size(90, 30);
-            btnPause.Click += new EventHandler(btnPause_Click);
-            btnStop = new Button();
-            btnStop.Text = "Stop".ToLang();
-            btnStop.Image = Icons.stop;
-            btnStop.TextImageRelation = TextImageRelation.ImageBeforeText;
-            btnStop.Location = new Point(320, 126);
-            btnStop.Size = new Size(90, 30);
-            btnStop.Click += new EventHandler(btnStop_Click);
-            Controls.AddRange(new Control[] { progressBar1, pbarTotal, btnPause, btnStop });
+            btnPause = NewButton("Pause".ToLang(), Icons.media_pause, 220, btnPause_Click);
+            btnStop = NewButton("Stop".ToLang(), Icons.stop, 320, btnStop_Click);
+            Controls.AddRange(new Control[] { progressBar1, pbarTotal });
 
             timTime = new Timer();
             timTime.Interval = 1000;
@@ -79,6 +67,19 @@ namespace SimpleVideoCompress
             label.Size = new Size(width, 18);
             Controls.Add(label);
             return label;
+        }
+
+        private Button NewButton(string text, System.Drawing.Image image, int x, EventHandler click)
+        {
+            Button button = new Button();
+            button.Text = text;
+            button.Image = image;
+            button.TextImageRelation = TextImageRelation.ImageBeforeText;
+            button.Location = new Point(x, 126);
+            button.Size = new Size(90, 30);
+            button.Click += click;
+            Controls.Add(button);
+            return button;
         }
 
         private void timTime_Tick(object sender, EventArgs e)

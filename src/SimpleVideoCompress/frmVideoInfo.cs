@@ -17,15 +17,7 @@ namespace SimpleVideoCompress
             Text = ComboItems.Translate("Video information") + " - " + System.IO.Path.GetFileName(filepath);
             ClientSize = new Size(560, 420);
             StartPosition = FormStartPosition.CenterParent;
-            txtInfo = new TextBox();
-            txtInfo.Multiline = true;
-            txtInfo.ReadOnly = true;
-            txtInfo.ScrollBars = ScrollBars.Both;
-            txtInfo.WordWrap = false;
-            txtInfo.Location = new Point(10, 10);
-            txtInfo.Size = new Size(540, 360);
-            txtInfo.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(txtInfo);
+            txtInfo = AddTextArea("", true);
             AddDialogButtons(false);
 
             // RunProbe keeps ffmpeg's output with "<br>" after each line.
