@@ -42,6 +42,20 @@ namespace SimpleVideoCompress
         }
 
         /// <summary>
+        /// A line of text centred across the top of a small dialog.
+        /// </summary>
+        protected Label AddMessageLabel(string text)
+        {
+            Label label = new Label();
+            label.Text = text;
+            label.Location = new Point(10, 20);
+            label.Size = new Size(ClientSize.Width - 20, 40);
+            label.TextAlign = ContentAlignment.MiddleCenter;
+            Controls.Add(label);
+            return label;
+        }
+
+        /// <summary>
         /// A text box over the dialog's area above its buttons, growing with the window.
         /// </summary>
         protected TextBox AddTextArea(string text, bool readOnly)
