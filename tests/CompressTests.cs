@@ -28,14 +28,17 @@ public class CompressTests
         string outDir = TestSupport.NewFolder("out");
         frmMain form = MainWindowWritingTo(outDir);
         form.AddFile(TestSupport.Clip("a.mp4"));
+        form.AddFile(TestSupport.Clip("b.mp4"));
 
         string report = Compress(form, "160x120");
         string first = Path.Combine(outDir, "a.mp4");
         Assert.Contains("SUCCESS!! >>", report);
+        Assert.DoesNotContain("FAILED!! >>", report);
+        Assert.Equal(2000, form.lstBatchArgs[0].DurationMsecs);
         Assert.True(new FileInfo(first).Length < new FileInfo(TestSupport.Clip("a.mp4")).Length);
         Assert.Contains("160x120", TestSupport.Run("ffmpeg", "-nostdin -i \"" + first + "\""));
         Assert.True(form.Enabled);
-        Assert.Contains("Compressed: 1 / 1", TestSupport.Console(MenuCommands.ShowStatistics));
+        Assert.Contains("Compressed: 2 / 2", TestSupport.Console(MenuCommands.ShowStatistics));
 
         Compress(form, "50%");
         Assert.Contains("160x120", TestSupport.Run("ffmpeg", "-nostdin -i \"" + Path.Combine(outDir, "a_1.mp4") + "\""));
@@ -122,6 +125,17 @@ public class CompressTests
         Assert.Equal("None", helper.GetFile(source, ".mp4"));
         Assert.True(form.OutputFileActionRepeat);
         Assert.Equal("None", helper.GetFile(source, ".mp4"));
+
+        // The same folder structure: a named folder under the source's own, also when numbering.
+        string copy = Path.Combine(TestSupport.NewFolder("samedir"), "a.mp4");
+        File.Copy(source, copy);
+        string small = Path.Combine(Path.GetDirectoryName(copy), "small");
+        Settings.Default.OutputFolder = "%samedirstruct%small";
+        Settings.Default.OutputWhenExists = 0;
+        Assert.Equal(Path.Combine(small, "a.mp4"), helper.GetFile(copy, ".mp4"));
+        File.WriteAllText(Path.Combine(small, "a.mp4"), "taken");
+        Settings.Default.OutputWhenExists = 3;
+        Assert.Equal(Path.Combine(small, "a_1.mp4"), helper.GetFile(copy, ".mp4"));
         form.Close();
     }
 
@@ -163,19 +177,26 @@ public class CompressTests
     {
         string outDir = TestSupport.NewFolder("pause");
         frmMain form = MainWindowWritingTo(outDir);
-        form.AddFile(TestSupport.Clip("long.mp4", 60, "640x480"));
+        Settings.Default.OutputWhenExists = 0;
+        form.AddFile(TestSupport.Clip("long.mp4", 30, "640x480"));
         string paused = null, resumed = null;
+        bool stopping = false;
         int step = 0;
         Timer timer = new Timer();
         timer.Interval = 700;
         // The progress window is not shown in console mode, so its buttons' handlers are called.
         timer.Tick += delegate
         {
-            // Pausing starts once the encoder reports progress.
+            // The buttons are pressed once the encoder reports progress.
             if (step == 0 && form.CompletedSecs == 0)
                 return;
             step++;
-            if (step == 1)
+            if (stopping)
+            {
+                TestSupport.Click(frmProgress.Instance, "btnStop_Click");
+                timer.Stop();
+            }
+            else if (step == 1)
                 TestSupport.Click(frmProgress.Instance, "btnPause_Click");
             else if (step == 2)
             {
@@ -185,16 +206,22 @@ public class CompressTests
             else if (step == 3)
             {
                 resumed = ProcessState(form.psFFMpeg.Id);
-                TestSupport.Click(frmProgress.Instance, "btnStop_Click");
                 timer.Stop();
             }
         };
         timer.Start();
-        string report = Compress(form, "");
-
+        Assert.Contains("SUCCESS!! >>", Compress(form, ""));
         Assert.Equal("T", paused);
         Assert.NotEqual("T", resumed);
+
+        // After a pause and resume, the next batch starts; this one is stopped.
+        stopping = true;
+        step = 0;
+        form.CompletedSecs = 0;
+        timer.Start();
+        string report = Compress(form, "");
         Assert.DoesNotContain("SUCCESS!! >>", report);
+        Assert.Equal(1, step);
         Assert.True(form.Enabled);
 
         form.FileTable.Rows.Clear();
@@ -262,9 +289,16 @@ public class CompressTests
         TestSupport.Field<Button>(result, "btnRemoveSelected").PerformClick();
         Assert.True(File.Exists(source));
 
+        // Only the selected node's source is deleted, and its node goes.
+        string other = Path.Combine(Path.GetDirectoryName(source), "b.mp4");
+        File.Copy(source, other);
+        result.tvSuccess.Nodes.Add(new TreeNode("out_b.mp4") { Tag = other });
+        result.tvSuccess.SelectedNode = result.tvSuccess.Nodes[1];
         TestSupport.Answer(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
         TestSupport.Field<Button>(result, "btnRemoveSelected").PerformClick();
-        Assert.False(File.Exists(source));
+        Assert.True(File.Exists(source));
+        Assert.False(File.Exists(other));
+        Assert.Equal(1, result.tvSuccess.Nodes.Count);
         result.Close();
     }
 }

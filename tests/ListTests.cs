@@ -16,7 +16,7 @@ public class ListTests
         string note = Path.Combine(dir, "note.txt");
         File.WriteAllText(note, "not a video");
         string list = Path.Combine(dir, "list.txt");
-        File.WriteAllLines(list, new[] { "a.mp4", TestSupport.Clip("b.mp4"), note });
+        File.WriteAllLines(list, new[] { "a.mp4", "", TestSupport.Clip("b.mp4"), note });
 
         TestSupport.AnswerFileDialog(TestSupport.Field<OpenFileDialog>(form, "openFileDialog"), list);
         string output = TestSupport.Console(() => TestSupport.Click(form, "OnOpenFileListClick"));

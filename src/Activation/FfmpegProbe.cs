@@ -105,10 +105,9 @@ namespace Activation
                 }
                 else if (line.StartsWith(@"  Video:"))
                 {
-                    // Fields are split on ", " only. For a line like "  Video: h264, yuv420p,
-                    // 1920x1080, 25 fps, 5000 kb/s", the pieces come out as "25 fps" and "5000
-                    // kb/s", so the exact matches on "fps" and "kb/s" find nothing and fps and
-                    // bitrate stay empty.
+                    // Fields are split on ", ". For a line like "  Video: h264, yuv420p,
+                    // 1920x1080, 25 fps, 5000 kb/s", fps and bitrate are the numbers before the
+                    // " fps" and " kb/s" units.
                     string[] parts = line.Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries);
 
                     string fps = "";
@@ -116,13 +115,13 @@ namespace Activation
 
                     for (int i = 0; i < parts.Length; i++)
                     {
-                        if (parts[i] == @"fps")
+                        if (parts[i].EndsWith(@" fps"))
                         {
-                            fps = parts[i - 1];
+                            fps = parts[i].Substring(0, parts[i].Length - @" fps".Length);
                         }
-                        else if (parts[i] == @"kb/s")
+                        else if (parts[i].EndsWith(@" kb/s"))
                         {
-                            bitrate = parts[i - 1];
+                            bitrate = parts[i].Substring(0, parts[i].Length - @" kb/s".Length);
                         }
 
                     }
@@ -246,7 +245,7 @@ namespace Activation
 
 
                 }
-                else if (bOutputStream && line.StartsWith("  Stream"))
+                else if (bOutputStream && line.StartsWith("  Stream") && decimal.TryParse(line.Substring(line.IndexOf(":") + 1), NumberStyles.Number, new CultureInfo("en-US"), out decimal bitsPerSecond))
                 {
 
                     appendLine = false;
@@ -254,21 +253,18 @@ namespace Activation
                     int colon = line.IndexOf(":");
                     // The value after the colon is divided by 1000. For example, 128000 becomes
                     // 128.00.
-                    decimal bitsPerSecond = decimal.Parse(line.Substring(colon + 1), new CultureInfo("en-US"));
                     decimal audioBitrate = bitsPerSecond / 1000;
                     text += ComboItems.Translate("<b> Audio Bitrate:</b>") + " " + audioBitrate.ToString("n2") + @"<br>";
                     info.AudioBitrate = audioBitrate;
 
                 }
-                else if (bOutputStream && line.StartsWith("    Stream"))
+                else if (bOutputStream && line.StartsWith("    Stream") && decimal.TryParse(line.Substring(line.IndexOf(":") + 1), NumberStyles.Number, new CultureInfo("en-US"), out decimal samplingRate))
                 {
-                    // parse audio sampling rate
+                    // parse audio sampling rate; other text goes on to the channels branch below
 
                     appendLine = false;
 
                     int colon = line.IndexOf(":");
-                    string rateText = line.Substring(colon + 1);
-                    decimal samplingRate = decimal.Parse(rateText, new CultureInfo("en-US"));
                     text += ComboItems.Translate("<b>Audio Sampling Rate:</b>") + " " + samplingRate.ToString("n2") + @"<br>";
                     info.AudioSamplingRate = samplingRate;
                 }
@@ -279,7 +275,7 @@ namespace Activation
 
                     int colon = line.IndexOf(":");
                     text += ComboItems.Translate("<b>Audio Type:</b>") + " " + line.Substring(colon + 1) + @"<br>";
-                    if(line.Substring(colon+1) == "stereo")
+                    if(line.Substring(colon+1).Trim() == "stereo")
                     {
                         info.Channels = "2";
                     }
@@ -299,11 +295,16 @@ namespace Activation
                     int colon = line.IndexOf(":");
                     // The value is truncated to whole seconds before building the TimeSpan. For
                     // example, 3725.9 becomes 3725, shown as 01:02:05. Hours wrap past 24 because
-                    // only the Hours component is printed.
-                    int seconds = (int)decimal.Parse(line.Substring(colon + 1), new CultureInfo("en-US"));
-                    TimeSpan elapsed = new TimeSpan(0, 0, seconds);
+                    // only the Hours component is printed. ffmpeg's own message holds no value, so
+                    // no duration is shown for it.
+                    decimal value;
+                    if (decimal.TryParse(line.Substring(colon + 1), NumberStyles.Number, new CultureInfo("en-US"), out value))
+                    {
+                        int seconds = (int)value;
+                        TimeSpan elapsed = new TimeSpan(0, 0, seconds);
 
-                    text += ComboItems.Translate("Duration:") + " " + elapsed.Hours.ToString("00") + ":" + elapsed.Minutes.ToString("00") + ":" + elapsed.Seconds.ToString("00") + @"<br>";
+                        text += ComboItems.Translate("Duration:") + " " + elapsed.Hours.ToString("00") + ":" + elapsed.Minutes.ToString("00") + ":" + elapsed.Seconds.ToString("00") + @"<br>";
+                    }
 
                 }
                 else if (line.StartsWith("Compress finished"))

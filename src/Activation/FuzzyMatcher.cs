@@ -70,12 +70,11 @@ namespace Activation
         {
             try
             {
-                // Identical strings, including two nulls, count only when minScore is exactly 100,
-                // whatever maxScore is.
+                // Identical strings, including two nulls, have a similarity of 100 and take the
+                // same range check.
                 if (first == second)
                 {
-                    if (minScore == 100)   return true;
-                    return false;
+                    return 100 > minScore && 100 <= maxScore;
                 }
                 else
                 {

@@ -351,26 +351,28 @@ namespace Activation
             {
                 try
                 {
-                    System.Diagnostics.Process process = new System.Diagnostics.Process();
-                    process.StartInfo.FileName = Path.Combine(Application.StartupPath, StringTable.GetString(38574));
-                    bool started = process.Start();
-                    process.WaitForExit();
+                    using (System.Diagnostics.Process process = new System.Diagnostics.Process())
+                    {
+                        process.StartInfo.FileName = Path.Combine(Application.StartupPath, StringTable.GetString(38574));
+                        bool started = process.Start();
+                        process.WaitForExit();
 
-                    // The external helper reports bitness through its exit code; only 64 counts as
-                    // installed, and 32, any other code, or a failed start all yield false.
-                    if (process.ExitCode == 64)
-                    {
-                        //64
-                        return true;
-                    }
-                    else if (process.ExitCode == 32)
-                    {
-                        //32
-                        return false;
-                    }
-                    else
-                    {
-                        return false;
+                        // The external helper reports bitness through its exit code; only 64 counts as
+                        // installed, and 32, any other code, or a failed start all yield false.
+                        if (process.ExitCode == 64)
+                        {
+                            //64
+                            return true;
+                        }
+                        else if (process.ExitCode == 32)
+                        {
+                            //32
+                            return false;
+                        }
+                        else
+                        {
+                            return false;
+                        }
                     }
                 }
                 catch { return false; }
@@ -437,6 +439,7 @@ namespace Activation
                     {
                         /// gets position of equal sign
                         int separatorIndex = line.IndexOf(StringTable.GetString(38702));
+                        if (separatorIndex < 0) continue;
                         string key = line.Substring(0, separatorIndex);
                         string value = line.Substring(separatorIndex + 1, line.Length - separatorIndex - 1);
                         
@@ -453,6 +456,7 @@ namespace Activation
                                 ShowMessage(StringTable.GetString(38710));
 
                                 System.Diagnostics.Process browser = System.Diagnostics.Process.Start(UpdateDownloadUrl);
+                                if (browser != null) browser.Dispose();
                             }
                             else if (CurrentVersionKey.StartsWith(key))
                             {
@@ -502,6 +506,7 @@ namespace Activation
                     {
                         /// gets position of equal sign
                         int separatorIndex = line.IndexOf(StringTable.GetString(38702));
+                        if (separatorIndex < 0) continue;
                         string key = line.Substring(0, separatorIndex);
                         string value = line.Substring(separatorIndex + 1, line.Length - separatorIndex - 1);
 

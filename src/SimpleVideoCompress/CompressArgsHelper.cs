@@ -76,8 +76,7 @@ namespace SimpleVideoCompress
             
             if (Properties.Settings.Default.MuteAudio) ca.Args += " -an";
 
-            // The stored duration is the probed value divided by 100.
-            ca.DurationMsecs = ffmpeg_info.DurationMsecs / 100;
+            ca.DurationMsecs = ffmpeg_info.DurationMsecs;
             ca.InputFile = filepath;
 
             return ca;
@@ -94,7 +93,11 @@ namespace SimpleVideoCompress
 
             string dir = Path.GetDirectoryName(filepath); // directoire par defaut
 
-            if (Properties.Settings.Default.OutputFolderIndex != 0)
+            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
+            {
+                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
+            }
+            else if (Properties.Settings.Default.OutputFolderIndex != 0)
             {
                 dir = Properties.Settings.Default.OutputFolder;
             }
@@ -138,7 +141,11 @@ namespace SimpleVideoCompress
 
             string dir = Path.GetDirectoryName(filepath); // directoire par defaut
 
-            if (Properties.Settings.Default.OutputFolderIndex != 0)
+            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
+            {
+                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
+            }
+            else if (Properties.Settings.Default.OutputFolderIndex != 0)
             {
                 dir = Properties.Settings.Default.OutputFolder;
             }
@@ -185,7 +192,11 @@ namespace SimpleVideoCompress
 
             string dir = Path.GetDirectoryName(filepath); // directoire par defaut
 
-            if (Properties.Settings.Default.OutputFolderIndex != 0)
+            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
+            {
+                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
+            }
+            else if (Properties.Settings.Default.OutputFolderIndex != 0)
             {
                 dir = Properties.Settings.Default.OutputFolder;
             }
@@ -220,7 +231,7 @@ namespace SimpleVideoCompress
             if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
             {
                 int idx = Properties.Settings.Default.OutputFolder.IndexOf("%samedirstruct%");
-                int offset = idx + 3;
+                int offset = idx + "%samedirstruct%".Length;
                 string structure = Properties.Settings.Default.OutputFolder.Substring(offset);
                 dir=Path.Combine(dir, structure);
             }
@@ -263,14 +274,16 @@ namespace SimpleVideoCompress
                     // dialog skips the file.
                     if (!frmMain.Instance.OutputFileActionRepeat)
                     {
-                        frmOutputFileAsk foa = new frmOutputFileAsk(filepath, dir, f4);
-                        if (foa.ShowDialog() == DialogResult.OK)
+                        using (frmOutputFileAsk foa = new frmOutputFileAsk(filepath, dir, f4))
                         {
-                            return frmOutputFileAsk.CalculateOutputFileRepeatAction(filepath, f4, dir);
-                        }
-                        else
-                        {
-                            return "None";
+                            if (foa.ShowDialog() == DialogResult.OK)
+                            {
+                                return frmOutputFileAsk.CalculateOutputFileRepeatAction(filepath, f4, dir);
+                            }
+                            else
+                            {
+                                return "None";
+                            }
                         }
                     }
                     else

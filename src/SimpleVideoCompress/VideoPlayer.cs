@@ -124,7 +124,7 @@ namespace SimpleVideoCompress
 			// of 15 or less divides by zero.
 			msposition.Value=(int) realv;
 			
-			SendCommand("seek"+msposition.Value.ToString()+"0.00");
+			SendCommand("seek "+msposition.Value.ToString()+".00");
 			
 		}
 		
@@ -190,13 +190,12 @@ namespace SimpleVideoCompress
 			{
 				myValue = msposition.Maximum;
 			}
-			string command="";
 			if(this.curstatus==PlayState.Paused)
 			{
-				command="play";
+				SendCommand("play");
 			}
 			
-			bool b=SendCommand(command+"seek");
+			bool b=SendCommand("seek "+myValue.ToString()+".00");
 		
 			msposition.Value=myValue;
 			
@@ -218,14 +217,13 @@ namespace SimpleVideoCompress
 				myValue = 0;
 			}
 
-			string command="";
 			if(this.curstatus==PlayState.Paused)
 			{
-				command="play";
+				SendCommand("play");
 			}
 			
 			
-			bool b=SendCommand(command+"seek");
+			bool b=SendCommand("seek "+myValue.ToString()+".00");
 			
 			msposition.Value=myValue;
 

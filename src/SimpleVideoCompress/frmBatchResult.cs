@@ -127,10 +127,10 @@ namespace SimpleVideoCompress
 			if(dr == DialogResult.Yes)
 			{
 				string errors="";
-				// Deletes every converted file in the success list, not just the selected one;
-				// nodes stay in the tree.
+				// Deletes the source file of the selected node only, and removes that node.
 				for(int i=0;i<tvSuccess.Nodes.Count;i++)
 				{
+					if(tvSuccess.Nodes[i] != tvSuccess.SelectedNode) continue;
 					string file=tvSuccess.Nodes[i].Tag.ToString();
 					// Files already missing are skipped silently and produce no error entry.
 					if(File.Exists(file))
@@ -138,11 +138,12 @@ namespace SimpleVideoCompress
 						try
 						{
 							File.Delete(file);
+							tvSuccess.Nodes[i].Remove();
+							break;
 						}
 						catch(Exception ex)
 						{
-							// Each failure is collected so the remaining files are still
-							// attempted; all errors are shown together at the end.
+							// The failure is collected and shown at the end.
 							errors += ComboItems.GetMsg("Frm_Batch_TS_Msg3") +"\r\n"+ file +"\r\n"+ ex.Message + "\r\n\r\n";
 						}
 					}

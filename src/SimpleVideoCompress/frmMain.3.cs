@@ -145,12 +145,11 @@ namespace SimpleVideoCompress
                         string strLine = null;
                         while (null != (strLine = sr.ReadLine()))
                         {
-                            // Path.GetFullPath throws on a blank or malformed line, and that
-                            // happens outside the per-line catch, so one bad line ends the whole
-                            // import.
-                            string file = Path.GetFullPath(strLine);
                             try
                             {
+                                // Path.GetFullPath throws on a blank or malformed line; the
+                                // per-line catch reports it and the import goes on.
+                                string file = Path.GetFullPath(strLine);
                                 AddFile(file);
                             }
                             catch (Exception ex)
@@ -323,7 +322,7 @@ namespace SimpleVideoCompress
 
         private void OnHomepageClick(object sender, EventArgs e)
         {
-            Process.Start(AppUtilities.TempFolder);
+            Process.Start("http://www.vendor.example/simplevideocompress/");
         }
 
         private void OnAboutClick(object sender, EventArgs e)

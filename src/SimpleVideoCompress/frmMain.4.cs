@@ -123,7 +123,7 @@ namespace SimpleVideoCompress
 
         /// <summary>
         /// Runs psFFMpeg to its end. Progress ("time=" in ffmpeg's status lines) is reported in
-        /// tenths of a second, the unit of CompressArgs.DurationMsecs. When ffmpeg fails, its
+        /// milliseconds, the unit of CompressArgs.DurationMsecs. When ffmpeg fails, its
         /// last messages go into errstr, which marks the file as failed.
         /// </summary>
         private void OnConversionWorkerDoWork(object sender, DoWorkEventArgs e)
@@ -139,7 +139,7 @@ namespace SimpleVideoCompress
                 {
                     decimal seconds = (int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value)) * 60 + decimal.Parse(m.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture);
                     CompletedSecs = (int)seconds;
-                    conversionWorker.ReportProgress(0, (int)(seconds * 10));
+                    conversionWorker.ReportProgress(0, (int)(seconds * 1000));
                 }
                 else if (line.Trim() != string.Empty)
                 {

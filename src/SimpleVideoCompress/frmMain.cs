@@ -46,10 +46,10 @@ namespace SimpleVideoCompress
             }
             else if (ConversionPaused)
             {
-                // ConversionPaused is left true here, so after a resume both flags are true. The
-                // next call takes the first branch again and pauses.
+                // Only ConversionStarted stays set, so the next call pauses again through the first
+                // branch and a finished batch leaves both flags false.
                 ConversionStarted = true;
-                ConversionPaused = true;    // resumed mode it is
+                ConversionPaused = false;    // resumed mode it is
                 conversionTimer.Enabled = true;
 
                 // The process is resumed by the Id of the current psFFMpeg, so this only works
@@ -501,9 +501,9 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                 {
                     frmprog.Show(this);
                     frmprog.timTime.Enabled = true;
-                    frmprog.pbarTotal.Maximum = totalDuration;
-                    frmprog.pbarTotal.Value = 0;
                 }
+                frmprog.pbarTotal.Maximum = totalDuration;
+                frmprog.pbarTotal.Value = 0;
                 int previousmsec = 0;
 
                 defaultExplicitOutputFilepath = ExplicitOutputFilepath;
