@@ -91,16 +91,7 @@ namespace SimpleVideoCompress
             string file = "";
             string file_named = "";
 
-            string dir = Path.GetDirectoryName(filepath); // directoire par defaut
-
-            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
-            {
-                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
-            }
-            else if (Properties.Settings.Default.OutputFolderIndex != 0)
-            {
-                dir = Properties.Settings.Default.OutputFolder;
-            }
+            string dir = OutputDirectory(filepath);
 
             file = Path.GetFileNameWithoutExtension(filepath);
             file_named = Properties.Settings.Default.OutputFilenamePattern.Replace("%file%", file);
@@ -139,16 +130,7 @@ namespace SimpleVideoCompress
             string file = "";
             string file_named = "";
 
-            string dir = Path.GetDirectoryName(filepath); // directoire par defaut
-
-            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
-            {
-                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
-            }
-            else if (Properties.Settings.Default.OutputFolderIndex != 0)
-            {
-                dir = Properties.Settings.Default.OutputFolder;
-            }
+            string dir = OutputDirectory(filepath);
 
             file = Path.GetFileNameWithoutExtension(filepath);
             file_named = Properties.Settings.Default.OutputFilenamePattern.Replace("%file%", file);
@@ -190,16 +172,7 @@ namespace SimpleVideoCompress
             string file = "";
             string file_named = "";
 
-            string dir = Path.GetDirectoryName(filepath); // directoire par defaut
-
-            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
-            {
-                dir = Path.Combine(dir, Properties.Settings.Default.OutputFolder.Substring("%samedirstruct%".Length));
-            }
-            else if (Properties.Settings.Default.OutputFolderIndex != 0)
-            {
-                dir = Properties.Settings.Default.OutputFolder;
-            }
+            string dir = OutputDirectory(filepath);
 
             file = Path.GetFileNameWithoutExtension(filepath);
             file_named = Properties.Settings.Default.OutputFilenamePattern.Replace("%file%", file);
@@ -211,6 +184,27 @@ namespace SimpleVideoCompress
             }
 
             return "None";
+        }
+        /// <summary>
+        /// The folder the outputs of one input file go to: beside it, in a folder under its own
+        /// ("%samedirstruct%" followed by the folder's name) or in the chosen folder.
+        /// </summary>
+        private string OutputDirectory(string filepath)
+        {
+            string dir = Path.GetDirectoryName(filepath); // directoire par defaut            
+            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
+            {
+                int idx = Properties.Settings.Default.OutputFolder.IndexOf("%samedirstruct%");
+                int offset = idx + "%samedirstruct%".Length;
+                string structure = Properties.Settings.Default.OutputFolder.Substring(offset);
+                dir=Path.Combine(dir, structure);
+            }
+            else if (Properties.Settings.Default.OutputFolderIndex != 0)
+            {
+                dir = Properties.Settings.Default.OutputFolder;
+            }
+
+            return dir;
         }
         /// <summary>
         /// Resolves the output path for one input file. "None" means the file should not be
@@ -227,18 +221,7 @@ namespace SimpleVideoCompress
             string file = "";
             string file_named = "";            
 
-            string dir = Path.GetDirectoryName(filepath); // directoire par defaut            
-            if (Properties.Settings.Default.OutputFolder.StartsWith("%samedirstruct%"))
-            {
-                int idx = Properties.Settings.Default.OutputFolder.IndexOf("%samedirstruct%");
-                int offset = idx + "%samedirstruct%".Length;
-                string structure = Properties.Settings.Default.OutputFolder.Substring(offset);
-                dir=Path.Combine(dir, structure);
-            }
-            else if (Properties.Settings.Default.OutputFolderIndex != 0)
-            {
-                dir = Properties.Settings.Default.OutputFolder;
-            }
+            string dir = OutputDirectory(filepath);
 
             // The target folder is created here, before any existence checks, so the paths
             // returned below point into a folder that exists.
