@@ -250,7 +250,6 @@ namespace Activation
 
                     appendLine = false;
 
-                    int colon = line.IndexOf(":");
                     // The value after the colon is divided by 1000. For example, 128000 becomes
                     // 128.00.
                     decimal audioBitrate = bitsPerSecond / 1000;
@@ -264,7 +263,6 @@ namespace Activation
 
                     appendLine = false;
 
-                    int colon = line.IndexOf(":");
                     text += ComboItems.Translate("<b>Audio Sampling Rate:</b>") + " " + samplingRate.ToString("n2") + @"<br>";
                     info.AudioSamplingRate = samplingRate;
                 }
