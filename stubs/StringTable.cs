@@ -13,10 +13,5 @@ namespace Activation
 		{
 			return id.ToString();
 		}
-
-		public static string ccedd3a68264a36d8b1b93c04dfcf3992(int id)
-		{
-			return id.ToString();
-		}
 	}
 }

@@ -18,10 +18,10 @@ namespace Activation
             {
                 var text = helpColumn;
                 if (text == string.Empty) { return -1; }
-                var start = text.IndexOf(StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953));
+                var start = text.IndexOf(StringTable.Get(36953));
                 if (start < 0) return -1;
-                start += StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953).Length;
-                var end = text.IndexOf(StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(17552), start);
+                start += StringTable.Get(36953).Length;
+                var end = text.IndexOf(StringTable.Get(17552), start);
                 if (end < 0) return -1;
                 // The score is whatever lies strictly between the end of the opening marker and
                 // the next closing marker.
@@ -43,15 +43,15 @@ namespace Activation
             {
                 var text = helpColumn;
                 // An empty note becomes just the marker pair around the score.
-                if (text == string.Empty) return string.Concat(StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953), score.ToString(), StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(17552));
-                var start = text.IndexOf(StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953));
+                if (text == string.Empty) return string.Concat(StringTable.Get(36953), score.ToString(), StringTable.Get(17552));
+                var start = text.IndexOf(StringTable.Get(36953));
                 // Without an opening marker, the pair is appended and the existing text is kept.
-                if (start < 0) { return helpColumn = string.Concat(helpColumn, StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953), score.ToString(), StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(17552)); }
-                start += StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953).Length;
-                var end = text.IndexOf(StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(17552), start);
+                if (start < 0) { return helpColumn = string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
+                start += StringTable.Get(36953).Length;
+                var end = text.IndexOf(StringTable.Get(17552), start);
                 // An opening marker with no closing one after it is left in place and a complete
                 // pair is appended after it.
-                if (end < 0) { return helpColumn = string.Concat(helpColumn, StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36953), score.ToString(), StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(17552)); }
+                if (end < 0) { return helpColumn = string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
                 // Keeps everything up to the opening marker and from the closing marker on,
                 // replacing only the digits between them.
                 return string.Concat(text.Substring(0, start), score.ToString(), text.Substring(end, helpColumn.Length - end));

@@ -27,7 +27,7 @@ namespace SimpleVideoCompress
             // Example: "kitten" and "sitting" need 3 edits; 100*3/7 truncates to 42, so the
             // caller's similarity is 58.
             if (Math.Max(sRow.Length, sCol.Length) > Math.Pow(2, 31))
-                throw new Exception(Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(36980) + Math.Pow(2, 31).ToString() + Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(37071) + Math.Max(sRow.Length, sCol.Length).ToString() + Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(2558));
+                throw new Exception(Activation.StringTable.Get(36980) + Math.Pow(2, 31).ToString() + Activation.StringTable.Get(37071) + Math.Max(sRow.Length, sCol.Length).ToString() + Activation.StringTable.Get(2558));
 
             // Two empty strings count as identical (0); exactly one empty string counts as fully
             // different (100).
@@ -95,7 +95,7 @@ namespace SimpleVideoCompress
             int n = sNew.Length;
             int m = sOld.Length;
             if (Math.Max(sNew.Length, sOld.Length) > Math.Pow(2, 31))
-                throw new Exception(Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(37094) + Math.Pow(2, 31).ToString() + Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(37071) + Math.Max(sNew.Length, sOld.Length).ToString() + Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(2558));
+                throw new Exception(Activation.StringTable.Get(37094) + Math.Pow(2, 31).ToString() + Activation.StringTable.Get(37071) + Math.Max(sNew.Length, sOld.Length).ToString() + Activation.StringTable.Get(2558));
 
             if (n == 0)
                 return m > 0 ? 100 : 0;
@@ -124,7 +124,7 @@ namespace SimpleVideoCompress
                 }
             }
             // Writes the raw edit count to the console before scaling it.
-            Console.WriteLine(Activation.StringTable.ccedd3a68264a36d8b1b93c04dfcf3992(37183) + num[n, m].ToString());
+            Console.WriteLine(Activation.StringTable.Get(37183) + num[n, m].ToString());
             int value = Math.Max(n, m);
             return 100 * num[n, m] / value;
         }
