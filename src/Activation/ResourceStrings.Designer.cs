@@ -80,7 +80,7 @@ namespace Activation {
             }
         }
         
-        internal static string Preset2Slow {
+        internal static string _2___Slow {
             get {
                 return ResourceManager.GetString(StringTable.Get(28195), resourceCulture);
             }
