@@ -157,11 +157,11 @@ namespace SimpleVideoCompress
                 NewMenuItem("Website", this.OpenWebsite),
                 NewMenuItem("Support", this.OpenSupportPage),
                 NewMenuItem("Feedback", this.OpenFeedbackPage),
-                NewMenuItem("Search online", this.SearchFileNameOnline),
+                NewMenuItem("Search online", this.OpenFeedbackWithComputerId),
                 NewMenuItem("Donate", this.OpenDonationPage),
                 new ToolStripSeparator(),
-                NewMenuItem("Check for updates", this.SetProcessingState),
-                NewMenuItem("Register...", this.OnAboutClick),
+                NewMenuItem("Check for updates", this.OnCheckForUpdatesClick),
+                NewMenuItem("Register...", this.OnRegisterClick),
                 NewMenuItem("About", this.ShowAboutDialog)});
             this.mainMenuStrip.Items.AddRange(new ToolStripItem[] {
                 this.fileMenu, this.editMenu, this.outputMenu, this.optionsMenu, this.toolsMenu, this.languageMenu, this.helpMenu});

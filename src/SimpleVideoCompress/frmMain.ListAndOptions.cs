@@ -325,7 +325,7 @@ namespace SimpleVideoCompress
             Process.Start("http://www.vendor.example/simplevideocompress/");
         }
 
-        private void OnAboutClick(object sender, EventArgs e)
+        private void OnRegisterClick(object sender, EventArgs e)
         {
             frmWellaro frmWellaro = new frmWellaro();
             frmWellaro.ShowDialog();

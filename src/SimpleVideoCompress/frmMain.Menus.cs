@@ -133,7 +133,7 @@ namespace SimpleVideoCompress
             DialogResult d0 = about.ShowDialog();
         }
 
-        private void SearchFileNameOnline(object sender, EventArgs e)
+        private void OpenFeedbackWithComputerId(object sender, EventArgs e)
         {
             // The key is URL-encoded because it is placed in a query string.
             Process q1 = Process.Start("http://www.vendor.example/simplevideocompress/feedback.php?computerId=" + HttpUtility.UrlEncode(AppUtilities.CurrentVersionKey));
@@ -149,7 +149,7 @@ namespace SimpleVideoCompress
             Process.Start("http://www.vendor.example/simplevideocompress/manual.php");
         }
 
-        private void SetProcessingState(object sender, EventArgs e)
+        private void OnCheckForUpdatesClick(object sender, EventArgs e)
         {
             AppUtilities.CheckForUpdateReport(false);
         }
