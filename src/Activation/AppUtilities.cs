@@ -354,7 +354,7 @@ namespace Activation
                     using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                     {
                         process.StartInfo.FileName = Path.Combine(Application.StartupPath, StringTable.GetString(38574));
-                        bool started = process.Start();
+                        process.Start();
                         process.WaitForExit();
 
                         // The external helper reports bitness through its exit code; only 64 counts as

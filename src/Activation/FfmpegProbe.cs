@@ -392,7 +392,7 @@ namespace Activation
             // Running with only an input and "-" as the output makes ffmpeg print the stream
             // details and stop.
             process.StartInfo.Arguments = "-i \"" + filename + "\" -";
-            bool started = process.Start();
+            process.Start();
             // Both streams are read asynchronously, so a full pipe buffer cannot block ffmpeg
             // while WaitForExit waits.
             process.BeginErrorReadLine();

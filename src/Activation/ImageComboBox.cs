@@ -49,11 +49,11 @@ namespace Activation
                     itemImages.Draw(ea.Graphics, bounds.Left, bounds.Top, item.ImageIndex);
                     // The text is shifted right by the image width so it does not overlap the
                     // icon.
-                    ea.Graphics.DrawString(item.Text, ea.Font, brush, (float)(bounds.Left + imageSize.Width), (float)bounds.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(item.Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(item.Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
             }
             catch
@@ -62,12 +62,12 @@ namespace Activation
                 // back to plain text with no icon.
                 if (ea.Index != -1)
                 {
-                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, brush, bounds.Left, bounds.Top);
                 }
                 else
                 {
                     // Index -1 means no item is selected, so the control's own Text is drawn.
-                    ea.Graphics.DrawString(Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
             }
             brush.Dispose();

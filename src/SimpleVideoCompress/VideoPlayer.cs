@@ -112,11 +112,11 @@ namespace SimpleVideoCompress
 
 			// Maps the click's x to seconds. The width minus 15 leaves room for the slider's end.
 			// Example: Maximum 600, width 315, click at x 150 gives 150*600/300 = 300.
-			Decimal maxv = (Decimal) msposition.Maximum;
+			Decimal maxv = msposition.Maximum;
 			
-			Decimal dv2=(Decimal) e.X;
+			Decimal dv2=e.X;
 			
-			Decimal dv3 = (Decimal) msposition.ClientSize.Width -15;
+			Decimal dv3 = msposition.ClientSize.Width -15;
 			
 			Decimal realv =  (dv2 * maxv) / dv3;
 			
@@ -177,7 +177,7 @@ namespace SimpleVideoCompress
 		
 		private void mute_button_Click(object sender, System.EventArgs e)
 		{
-			bool b=SendCommand("mute");
+			SendCommand("mute");
 		}
 
 		private void FastForward(object sender, System.EventArgs e)
@@ -195,7 +195,7 @@ namespace SimpleVideoCompress
 				SendCommand("play");
 			}
 			
-			bool b=SendCommand("seek "+myValue.ToString()+".00");
+			SendCommand("seek "+myValue.ToString()+".00");
 		
 			msposition.Value=myValue;
 			
@@ -223,7 +223,7 @@ namespace SimpleVideoCompress
 			}
 			
 			
-			bool b=SendCommand("seek "+myValue.ToString()+".00");
+			SendCommand("seek "+myValue.ToString()+".00");
 			
 			msposition.Value=myValue;
 
@@ -233,7 +233,7 @@ namespace SimpleVideoCompress
 		{
 			// A "quit" write is dropped when no player is running, so stopping is safe to call
 			// before any playback.
-			bool b=SendCommand("quit");
+			SendCommand("quit");
 			
 			play.Image = Icons.play ;
 			curstatus=PlayState.Stopped;
@@ -283,7 +283,7 @@ namespace SimpleVideoCompress
 				
 				play.Image = Icons.play ;
 				
-				bool b=SendCommand("pause");
+				SendCommand("pause");
 				
 				curstatus = PlayState.Paused;
 
@@ -294,7 +294,7 @@ namespace SimpleVideoCompress
 				
 				play.Image = Icons.pause;
 				
-				bool b=SendCommand("pause");
+				SendCommand("pause");
 				
 				curstatus = PlayState.Playing;
 			}
@@ -366,7 +366,7 @@ namespace SimpleVideoCompress
 		
 		private void OnValueChanged(object sender, System.EventArgs e)
 		{
-			bool b=SendCommand("volume "+msvolume.Value.ToString());
+			SendCommand("volume "+msvolume.Value.ToString());
 		}
 
 		
@@ -434,12 +434,12 @@ namespace SimpleVideoCompress
 			 	FfmpegProcess.StartInfo.Arguments = playcommand + " "+playfile; 
 			 	
 			 	
-			 	bool b=FfmpegProcess.Start();
+			 	FfmpegProcess.Start();
 			 	
 			 	playprogramrunning=true;
 			 	
 			 	// The newly started player gets the current volume slider value.
-			 	b=SendCommand("volume "+msvolume.Value.ToString()); //just to update the vol
+			 	SendCommand("volume "+msvolume.Value.ToString()); //just to update the vol
 			 	
 			}
 		 	catch(Exception e2)

@@ -50,7 +50,7 @@ namespace SimpleVideoCompress
 		private void tvSuccess_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
 		{
 			string file = e.Node.Text;
-			Process proc = Process.Start(file);
+			Process.Start(file);
 		}
 
 		private void cmsTreeView_Opening(object sender, CancelEventArgs e)
@@ -64,7 +64,7 @@ namespace SimpleVideoCompress
 		private void cmsPlay_Click(object sender, EventArgs e)
 		{
 			string file = tvSuccess.SelectedNode.Text;
-			Process proc = Process.Start(file);
+			Process.Start(file);
 		}
 
 		private void cmsFolder_Click(object sender, EventArgs e)
@@ -78,7 +78,7 @@ namespace SimpleVideoCompress
 			startInfo.FileName = "Explorer.exe";
 			startInfo.UseShellExecute = true;
 			startInfo.Arguments = select;
-			Process proc  = Process.Start(startInfo);
+			Process.Start(startInfo);
 		}
 
 		private void cmsCopy_Click(object sender, EventArgs e)
@@ -94,7 +94,7 @@ namespace SimpleVideoCompress
 		{
 			string file = tvSuccess.SelectedNode.Text;
 			frmVideoInfo test = new frmVideoInfo(file);
-			DialogResult res = test.ShowDialog();
+			test.ShowDialog();
 		}
 
 		private void tvSuccess_MouseDown(object sender, MouseEventArgs e)

@@ -171,7 +171,7 @@ namespace SimpleVideoCompress
             frmImportCSV frmImportCSV = new frmImportCSV();
             if (frmImportCSV.ShowDialog() == DialogResult.OK)
             {
-                bool succeed = frmImportCSV.ImportCSV(frmImportCSV.txtFilepath.Text);
+                frmImportCSV.ImportCSV(frmImportCSV.txtFilepath.Text);
             }
         }   
 
@@ -269,7 +269,7 @@ namespace SimpleVideoCompress
         private void OnOptionsClick(object sender, EventArgs e)
         {
             frmOptions frmOptions = new frmOptions();
-            DialogResult result=frmOptions.ShowDialog();
+            frmOptions.ShowDialog();
         }
 
         private void OnSelectAllClick(object sender, EventArgs e)
@@ -317,7 +317,7 @@ namespace SimpleVideoCompress
         private void OnOutputPathClick(object sender, EventArgs e)
         {
             frmOutputFilepath frmOutputFilepath = new frmOutputFilepath();
-            DialogResult result=frmOutputFilepath.ShowDialog();
+            frmOutputFilepath.ShowDialog();
         }
 
         private void OnHomepageClick(object sender, EventArgs e)
@@ -334,14 +334,14 @@ namespace SimpleVideoCompress
         private void OnUse64BitFfmpegClick(object sender, EventArgs e)
         {
             ffmpeg64BitMenuItem.Checked = true;
-            ffmpeg32BitMenuItem.Checked = !true;
+            ffmpeg32BitMenuItem.Checked = false;
             // The setting stores 1 for 64-bit and 2 for 32-bit rather than a bool.
             Properties.Settings.Default.FFMPEG64Bit = 1;
         }
 
         private void OnUse32BitFfmpegClick(object sender, EventArgs e)
         {
-            ffmpeg64BitMenuItem.Checked = !true;
+            ffmpeg64BitMenuItem.Checked = false;
             ffmpeg32BitMenuItem.Checked = true;
             Properties.Settings.Default.FFMPEG64Bit = 2;
         }

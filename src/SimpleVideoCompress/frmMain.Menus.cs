@@ -39,7 +39,7 @@ namespace SimpleVideoCompress
             else
             {
                 frmVideoInfo frmInfo = new frmVideoInfo(FirstOutputFile);
-                DialogResult d0 = frmInfo.ShowDialog();
+                frmInfo.ShowDialog();
             }
         }
 
@@ -113,12 +113,12 @@ namespace SimpleVideoCompress
 
         private void OpenWebsite(object sender, EventArgs e)
         {
-            Process p = Process.Start(AppUtilities.VersionCheckUrl);
+            Process.Start(AppUtilities.VersionCheckUrl);
         }
 
         private void OpenSupportPage(object sender, EventArgs e)
         {
-            Process p = Process.Start("http://www.vendor.example/simplevideocompress/support.php");
+            Process.Start("http://www.vendor.example/simplevideocompress/support.php");
         }
 
         private void OpenFeedbackPage(object sender, EventArgs e)
@@ -130,18 +130,18 @@ namespace SimpleVideoCompress
         {
 
             frmAbout about = new frmAbout();
-            DialogResult d0 = about.ShowDialog();
+            about.ShowDialog();
         }
 
         private void OpenFeedbackWithComputerId(object sender, EventArgs e)
         {
             // The key is URL-encoded because it is placed in a query string.
-            Process q1 = Process.Start("http://www.vendor.example/simplevideocompress/feedback.php?computerId=" + HttpUtility.UrlEncode(AppUtilities.CurrentVersionKey));
+            Process.Start("http://www.vendor.example/simplevideocompress/feedback.php?computerId=" + HttpUtility.UrlEncode(AppUtilities.CurrentVersionKey));
         }
 
         private void OpenDonationPage(object sender, EventArgs e)
         {
-            Process q2 = Process.Start("http://www.vendor.example/simplevideocompress/donate.php");
+            Process.Start("http://www.vendor.example/simplevideocompress/donate.php");
         }
 
         private void OpenManual(object sender, EventArgs e)
@@ -218,11 +218,11 @@ namespace SimpleVideoCompress
                 // keeps each drop-down shorter.
                 if (i < 25) // [from, to) 
                 {                    
-                    int r1 = languages1ToolStripMenuItem.DropDownItems.Add(menuItem);
+                    languages1ToolStripMenuItem.DropDownItems.Add(menuItem);
                 }
                 else
                 {
-                    int r2 = languages2ToolStripMenuItem.DropDownItems.Add(menuItem);
+                    languages2ToolStripMenuItem.DropDownItems.Add(menuItem);
                 }                
             }
         }
@@ -278,15 +278,15 @@ namespace SimpleVideoCompress
             menuBinder.Bind(mainMenuStrip);
             
             // https://msdn.microsoft.com/en-us/library/cy37t14y(v=vs.80).aspx
-            ToolStripItem item1 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Do nothing"));            
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Do nothing"));            
             whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("-"));
-            ToolStripItem item3 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Shutdown"));
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Shutdown"));
             whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("-"));
-            ToolStripItem item5 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Sleep"));
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Sleep"));
             whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("-"));
-            ToolStripItem item7 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Hibernate"));
-            ToolStripItem item9 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Play audio file"));
-            ToolStripItem item11 = whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Exit Application"));
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Hibernate"));
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Play audio file"));
+            whenFinishedToolStripMenuItem.DropDownItems.Add(ComboItems.Translate("Exit Application"));
 
             // Separators get the handler too. HandleWhenFinishedSelected casts with "as" and
             // ignores anything that is not a menu item.
@@ -330,33 +330,32 @@ namespace SimpleVideoCompress
             this.DragOver += new DragEventHandler(HandleDragOver);
             this.DragEnter += new DragEventHandler(HandleDragEnter);
 
-            int r0;
-            r0 = outputSizeComboBox.Items.Add("321x123");
-            r0 = outputSizeComboBox.Items.Add("128x96");
-            r0 = outputSizeComboBox.Items.Add("144x108");
-            r0 = outputSizeComboBox.Items.Add("196x134");
-            r0 = outputSizeComboBox.Items.Add("320x240");
-            r0 = outputSizeComboBox.Items.Add("448x336");
-            r0 = outputSizeComboBox.Items.Add("480x360");
-            r0 = outputSizeComboBox.Items.Add("640x480");
-            r0 = outputSizeComboBox.Items.Add("768x576");
-            r0 = outputSizeComboBox.Items.Add("800x600");
+            outputSizeComboBox.Items.Add("321x123");
+            outputSizeComboBox.Items.Add("128x96");
+            outputSizeComboBox.Items.Add("144x108");
+            outputSizeComboBox.Items.Add("196x134");
+            outputSizeComboBox.Items.Add("320x240");
+            outputSizeComboBox.Items.Add("448x336");
+            outputSizeComboBox.Items.Add("480x360");
+            outputSizeComboBox.Items.Add("640x480");
+            outputSizeComboBox.Items.Add("768x576");
+            outputSizeComboBox.Items.Add("800x600");
             outputSizeComboBox.Items.Add("960x720");
-            r0 = outputSizeComboBox.Items.Add("352x288");
+            outputSizeComboBox.Items.Add("352x288");
 
             {
-                int f1 = compressionModeComboBox.Items.Add(ComboItems.Translate("Do not change"));
-                int f2 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 15.x to 252 [default 21]"));
-                int f3 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 253 to 268 [default 18]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Do not change"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 15.x to 252 [default 21]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 253 to 268 [default 18]"));
                 compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 269 to 271 [default 25]"));
-                int f5 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 272 to 273 [default 28]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 272 to 273 [default 28]"));
                 compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 274 to 465 [default 26]"));
                 compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 466.x to 506 [default 28]"));
-                int f8 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 507.x to -90 [default 27]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) 507.x to -90 [default 27]"));
                 compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) ultrafast [default 25]"));
-                int f10 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) superfast [default 26]"));
-                int f11 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) ultrafast [default 27]"));
-                int f12 = compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset*) superfast [default 26]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) superfast [default 26]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset) ultrafast [default 27]"));
+                compressionModeComboBox.Items.Add(ComboItems.Translate("Required for x264 (-preset*) superfast [default 26]"));
             }
                         
             // Index 0 is selected first so both combos already hold a selection before the saved

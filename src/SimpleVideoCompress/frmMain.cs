@@ -135,7 +135,7 @@ namespace SimpleVideoCompress
                         {
                             try
                             {
-                                bool b = Directory.Exists(Path.GetDirectoryName(cai.OutputFile));
+                                Directory.Exists(Path.GetDirectoryName(cai.OutputFile));
                             }
                             catch
                             {
@@ -276,7 +276,7 @@ namespace SimpleVideoCompress
                     {
                         var tn = new TreeNode(lstBatchResult[j].Outfilepath);
                         tn.Tag = lstBatchResult[j].InputFilepath;
-                        int index = fr.tvSuccess.Nodes.Add(tn);
+                        fr.tvSuccess.Nodes.Add(tn);
                         
                         try
                         {
@@ -299,10 +299,10 @@ namespace SimpleVideoCompress
                         string[] errors = lstBatchResult[j].Msg.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                         for(int k=0;k<errors.Length;k++)
                         {
-                            var tnchild = tn.Nodes.Add(errors[k]);
+                            tn.Nodes.Add(errors[k]);
                         }
 
-                        int index = fr.tvFailed.Nodes.Add(tn);
+                        fr.tvFailed.Nodes.Add(tn);
                     }
                 }
 
@@ -333,7 +333,7 @@ namespace SimpleVideoCompress
                 fr.pbarAfter.Value = Math.Min(100, afterPercentage);
                 fr.pbarAfter.lblText = afterPercentage.ToString() + "%";
 
-                DialogResult res2 = fr.ShowDialog();
+                fr.ShowDialog();
             }
         }
 
@@ -352,7 +352,7 @@ namespace SimpleVideoCompress
                 string temp = outputSizeComboBox.Text.Replace("%", "").Replace("(not recommended)", "").Replace("FPS", "").Replace(" ","").Replace("x", "").Replace("X", "").Replace("*", "");
                 try
                 {
-                    int i = int.Parse(temp);
+                    int.Parse(temp);
                 }
                 catch
                 {
@@ -544,7 +544,7 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                         {
                             try
                             {
-                                bool b = Directory.Exists(Path.GetDirectoryName(cai.OutputFile));
+                                Directory.Exists(Path.GetDirectoryName(cai.OutputFile));
                             }
                             catch
                             {
@@ -676,7 +676,7 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                     {
                         var tn = new TreeNode(lstBatchResult[j].Outfilepath);
                         tn.Tag = lstBatchResult[j].InputFilepath;
-                        int index = fr.tvSuccess.Nodes.Add(tn);
+                        fr.tvSuccess.Nodes.Add(tn);
                         
                         try
                         {
@@ -699,10 +699,10 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                         Failed = Failed + "FAILED!! >>".ToLang() + "\t\t" + lstBatchResult[j].Outfilepath + "\r\n";
                         for (int k = 0; k < errors.Length; k++)
                         {
-                            var tnchild = tn.Nodes.Add(errors[k]);
+                            tn.Nodes.Add(errors[k]);
                         }
 
-                        int index = fr.tvFailed.Nodes.Add(tn);
+                        fr.tvFailed.Nodes.Add(tn);
                     }
                 }
 
@@ -731,7 +731,7 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
                 fr.pbarAfter.lblText = afterPercentage.ToString() + "%";
                 if (!AppUtilities.ConsoleMode)
                 {
-                    DialogResult res2 = fr.ShowDialog(this);
+                    fr.ShowDialog(this);
                 }
                 else
                 {
