@@ -43,7 +43,7 @@ namespace SimpleVideoCompress
 		/// Cleared on mouse down and set again on mouse up, so it is false only while the button is
 		/// held on the position bar.
 		/// </summary>
-		bool canchangevideposition=true;
+		bool canchangevideoposition=true;
 		
 		private enum PlayState
 		{ 
@@ -99,15 +99,15 @@ namespace SimpleVideoCompress
 
 		private void mpscb_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			canchangevideposition=true;
+			canchangevideoposition=true;
 		}
 
 		private void mpscb_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if(canchangevideposition)
+			if(canchangevideoposition)
 			{
 
-				canchangevideposition=false;
+				canchangevideoposition=false;
 			}
 
 			// Maps the click's x to seconds. The width minus 15 leaves room for the slider's end.

@@ -93,8 +93,8 @@ namespace SimpleVideoCompress
 		private void cmsDetails_Click(object sender, EventArgs e)
 		{
 			string file = tvSuccess.SelectedNode.Text;
-			frmVideoInfo test = new frmVideoInfo(file);
-			test.ShowDialog();
+			frmVideoInfo info = new frmVideoInfo(file);
+			info.ShowDialog();
 		}
 
 		private void tvSuccess_MouseDown(object sender, MouseEventArgs e)

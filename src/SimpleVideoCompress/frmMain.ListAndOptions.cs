@@ -194,14 +194,14 @@ namespace SimpleVideoCompress
                 // list comes back.
                 OriFiles = OriFiles + info.Filepath + System.Environment.NewLine;
             }
-            frmMultipleFiles frmMaultiFiles = new frmMultipleFiles(false, OriFiles);
-            if (frmMaultiFiles.ShowDialog() == DialogResult.OK)
+            frmMultipleFiles frmMultiFiles = new frmMultipleFiles(false, OriFiles);
+            if (frmMultiFiles.ShowDialog() == DialogResult.OK)
             {
                 // The table is emptied before the edited lines are added, so any line AddFile
                 // rejects is gone and an exception here leaves a partly rebuilt list.
                 FileTable.Rows.Clear();
-                for (int i = 0; i < frmMaultiFiles.txtFiles.Lines.Length; i++)
-                    AddFile(frmMaultiFiles.txtFiles.Lines[i]);
+                for (int i = 0; i < frmMultiFiles.txtFiles.Lines.Length; i++)
+                    AddFile(frmMultiFiles.txtFiles.Lines[i]);
             }
         }
 

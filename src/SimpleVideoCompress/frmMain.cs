@@ -235,18 +235,18 @@ namespace SimpleVideoCompress
                         {
                             // The dates are copied after ExifTool has run, so the tool's rewrite
                             // of the file does not overwrite the restored times.
-                            var intput = new FileInfo(br.InputFilepath);
+                            var input = new FileInfo(br.InputFilepath);
                             var output = new FileInfo(br.Outfilepath);
-                            output.CreationTime = intput.CreationTime;
-                            output.CreationTimeUtc = intput.CreationTimeUtc;
+                            output.CreationTime = input.CreationTime;
+                            output.CreationTimeUtc = input.CreationTimeUtc;
                         }
 
                         if (Settings.Default.PreserveLastModificationDate && File.Exists(br.Outfilepath))
                         {
-                            var intput = new FileInfo(br.InputFilepath);
+                            var input = new FileInfo(br.InputFilepath);
                             var output = new FileInfo(br.Outfilepath);
-                            output.LastWriteTime = intput.LastWriteTime;
-                            output.LastWriteTimeUtc = intput.LastWriteTimeUtc;
+                            output.LastWriteTime = input.LastWriteTime;
+                            output.LastWriteTimeUtc = input.LastWriteTimeUtc;
                         }
 
                         lstBatchResult.Add(br);
@@ -633,18 +633,18 @@ public void ExecuteBatch(List<CompressArgs> lstj, int totalDuration, long before
 
                         if (Settings.Default.PreserveFileCreationDate && File.Exists(br.Outfilepath))
                         {
-                            var intput = new FileInfo(br.InputFilepath);
+                            var input = new FileInfo(br.InputFilepath);
                             var output = new FileInfo(br.Outfilepath);
-                            output.CreationTime = intput.CreationTime;
-                            output.CreationTimeUtc = intput.CreationTimeUtc;
+                            output.CreationTime = input.CreationTime;
+                            output.CreationTimeUtc = input.CreationTimeUtc;
                         }
 
                         if (Settings.Default.PreserveLastModificationDate && File.Exists(br.Outfilepath))
                         {
-                            var intput = new FileInfo(br.InputFilepath);
+                            var input = new FileInfo(br.InputFilepath);
                             var output = new FileInfo(br.Outfilepath);
-                            output.LastWriteTime = intput.LastWriteTime;
-                            output.LastWriteTimeUtc = intput.LastWriteTimeUtc;
+                            output.LastWriteTime = input.LastWriteTime;
+                            output.LastWriteTimeUtc = input.LastWriteTimeUtc;
                         }
 
                         lstBatchResult.Add(br);
