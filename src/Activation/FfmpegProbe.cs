@@ -154,7 +154,6 @@ namespace Activation
                 else if (line.StartsWith(@"Stream #"))
                 {
 
-                    int colon = line.IndexOf(":");
                     // This searches the whole output rather than the current line, so it always
                     // shows the first "Stream #" line in the text, whichever stream line is being
                     // handled.
@@ -174,8 +173,6 @@ namespace Activation
                     // The whole text after the first colon is parsed as a decimal. An ffmpeg-style
                     // "hh:mm:ss.xx, ..." value throws FormatException here.
                     decimal duration = decimal.Parse(line.Substring(colon + 1), new CultureInfo("en-US"));
-                    decimal durationPer1024 = duration / 1024;
-                    decimal durationPer1000 = duration / 1000;
 
                 }
                 else if (line.StartsWith(@"Metadata:"))

@@ -46,12 +46,12 @@ namespace Activation
                 if (text == string.Empty) return string.Concat(StringTable.Get(36953), score.ToString(), StringTable.Get(17552));
                 var start = text.IndexOf(StringTable.Get(36953));
                 // Without an opening marker, the pair is appended and the existing text is kept.
-                if (start < 0) { return helpColumn = string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
+                if (start < 0) { return string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
                 start += StringTable.Get(36953).Length;
                 var end = text.IndexOf(StringTable.Get(17552), start);
                 // An opening marker with no closing one after it is left in place and a complete
                 // pair is appended after it.
-                if (end < 0) { return helpColumn = string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
+                if (end < 0) { return string.Concat(helpColumn, StringTable.Get(36953), score.ToString(), StringTable.Get(17552)); }
                 // Keeps everything up to the opening marker and from the closing marker on,
                 // replacing only the digits between them.
                 return string.Concat(text.Substring(0, start), score.ToString(), text.Substring(end, helpColumn.Length - end));

@@ -227,7 +227,7 @@ namespace SimpleVideoCompress
             // returned below point into a folder that exists.
             if (!Directory.Exists(dir))
             {
-                DirectoryInfo di = Directory.CreateDirectory(dir);
+                Directory.CreateDirectory(dir);
             }
 
             file = Path.GetFileNameWithoutExtension(filepath);
